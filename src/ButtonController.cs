@@ -152,6 +152,8 @@ public class ButtonController : MonoBehaviour {
 
     public void click_ShareScreenshot()
     {
+        nativeShare = new NativeShare();
+        nativeShare.AddFile((Texture2D)panelScreenshot.GetComponentInChildren<RawImage>().texture).Share();
     }
 
     IEnumerator doScreenshot(){
