@@ -30,7 +30,7 @@ namespace UnityEngine
 
         public static void Report(string kind, string what) => Console.WriteLine("[" + kind + "] " + what);
 
-        public static IEnumerable<T> Active<T>() =>
+        internal static IEnumerable<T> Active<T>() =>
             objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<T>()).ToList();
 
         public static void Frame(float deltaTime)
