@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections.Generic;
 
 public class DistanceMapper : MonoBehaviour {
 
@@ -19,7 +20,7 @@ public class DistanceMapper : MonoBehaviour {
     Animator animator;
     AnimatorController animatorController;
 
-    private float startDistance;
+    private Dictionary<Collider, float> startDistance = new Dictionary<Collider, float>();
     private float attackTimer = 0;
     void Start() {
 
@@ -60,15 +61,17 @@ public class DistanceMapper : MonoBehaviour {
         targetPlayer = col.GetComponent<Player>();
 
         Vector3 targetCenter = col.bounds.center;
-        startDistance = Vector3.Distance(targetCenter, transform.position);
+        startDistance[col] = Vector3.Distance(targetCenter, transform.position);
     }
 
     void OnTriggerStay(Collider col) {
+        targetData = col.GetComponent<DistanceMapper>();
+        targetPlayer = col.GetComponent<Player>();
 
         Vector3 targetCenter = col.bounds.center;
         float distance = Vector3.Distance(targetCenter, transform.position);
 
-        if (distance < startDistance * 1.2f)
+        if (distance < startDistance[col] * 1.2f)
         {
             if (targetData.food)
             {
@@ -109,8 +112,9 @@ public class DistanceMapper : MonoBehaviour {
 
     void OnTriggerExit(Collider col)
     {
-        // Прячем шкальку жизни
-        if (!food)
+        // Прячем шкальку жизни, когда рядом никого не осталось
+        startDistance.Remove(col);
+        if (!food && startDistance.Count == 0)
         {
             healthBar.SetActive(false);
         }

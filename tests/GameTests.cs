@@ -180,6 +180,9 @@ public class GameTests
         Assert.Contains("[sound] hare_die", output);
         Host.Run("move Hare 10 0 0");
         Assert.Null(Find("HealthBar"));
+        // A friend coming close to the wolf does not stop its fight with the hare.
+        Play("track Wolf found", "track Hare found", "move Hare 0.5 0 0", "track Dog found", "move Dog -0.7 0 0", "wait 5");
+        Assert.Equal(0, Find("HareModel").GetComponent<Player>().getCurrentHealth());
     }
 
     [Fact]
