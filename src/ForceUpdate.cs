@@ -54,7 +54,7 @@ public class ForceUpdate : MonoBehaviour
             // Действия, если все под контролем
             forceCanvas.gameObject.SetActive(true);
             string[] a = www.text.Split(new string[] { ":::" }, StringSplitOptions.None);
-            if (a[0] == "selvefen" && a[1] != Application.version)
+            if (a.Length > 1 && a[0] == "selvefen" && a[1] != Application.version)
             {
                 forceCanvas.gameObject.SetActive(true);
             }

@@ -5,6 +5,7 @@ using System.Net;
 using System.Net.Http;
 using System.Net.Sockets;
 using Microsoft.AspNetCore.Builder;
+using Microsoft.Extensions.Logging;
 using UnityEngine;
 using UnityEngine.UI;
 using Vuforia;
@@ -124,6 +125,17 @@ public class GameTests
         Assert.Null(Find("UpdateCanvas"));
         ServerDown();
         Application.version = "1.0";
+        Host.Run("click Kill");
+        Host.Run("wait 1");
+        Assert.Null(Find("UpdateCanvas"));
+        // A reply without a version hides the canvas too.
+        var builder = WebApplication.CreateBuilder();
+        builder.Logging.ClearProviders();
+        var nameOnly = builder.Build();
+        nameOnly.MapPost("/", () => "selvefen");
+        nameOnly.Urls.Add("http://127.0.0.1:0");
+        nameOnly.StartAsync().Wait();
+        HttpClient.DefaultProxy = new WebProxy(nameOnly.Urls.First());
         Host.Run("click Kill");
         Host.Run("wait 1");
         Assert.Null(Find("UpdateCanvas"));
