@@ -79,8 +79,9 @@ public class CustomEventHandler : MonoBehaviour, ITrackableEventHandler
         activateBlock.gameObject.SetActive(false);
         // Скрываем модель, когда она пропадает из поля зрения
         model.SetActive(false);
-        // Пишем в общий бэкграунд, что пусто, чтобы контроллеры (например AnimatorController) впали в ступор, но не писали ошибки
-        buttonController.setCurrentGameObject(null, false);
+        // Пишем в общий бэкграунд, что пусто, если там была эта модель, чтобы контроллеры (например AnimatorController) впали в ступор, но не писали ошибки
+        if (buttonController.getCurrentGameObject() == model)
+            buttonController.setCurrentGameObject(null, false);
     }
  
 }
