@@ -110,6 +110,11 @@ public class DistanceMapper : MonoBehaviour {
         }
     }
 
+    // Скрытая модель не получает выхода из триггера, поэтому забываем, кто был рядом
+    void OnDisable() {
+        startDistance.Clear();
+    }
+
     void OnTriggerExit(Collider col)
     {
         // Прячем шкальку жизни, когда рядом никого не осталось
