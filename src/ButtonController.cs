@@ -41,8 +41,7 @@ public class ButtonController : MonoBehaviour {
         snapShot = FindObjectOfType<CaptureAndSave>();
         screenCapture = GetComponent<ScreenCapture>();
 
-        bool result = false;
-        result = CameraDevice.Instance.SetFlashTorchMode(true);
+        bool result = CameraDevice.Instance.SetFlashTorchMode(true);
         CameraDevice.Instance.SetFlashTorchMode(false);
 
         if (!result)
