@@ -61,7 +61,7 @@ public class Player : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () { 
-		healthDelta = ((float)currentHealth / (float)Health);
+		healthDelta = ((float)currentHealth / Health);
 		// With Health 0 the division is 0/0, so the guard shows an empty bar instead of NaN.
 		HealthBar.fillAmount = Health > 0 ? healthDelta : 0.0f;
 	} 
